@@ -1,0 +1,10 @@
+namespace Google.Play.Games.ReleaseInfo
+{
+    /// The variants an install can take.
+    public enum InstallVariant
+    {
+        Unspecified,
+        Standard,
+        Developer,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Google.Play.Games.Metrics
+{
+    /// The release channels that usage reporting tells apart.
+    public enum ReleaseChannel
+    {
+        Dev,
+        Staging,
+        Production,
+        Static,
+    }
+}
