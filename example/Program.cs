@@ -5,33 +5,25 @@ using System;
 using System.Reflection;
 namespace Example
 {
-    /// Prints what IBattlestarEnvironment tells of the install that the installer's args name.
     public static class Program
     {
         public static int Main(string[] args)
         {
-            IBattlestarEnvironment environment;
             try
             {
-                environment = new WindowsBattlestarEnvironment(new BattlestarInstallerParams(args));
+                var environment = new WindowsBattlestarEnvironment(new BattlestarInstallerParams(args));
+                foreach (MethodInfo method in typeof(IBattlestarEnvironment).GetMethods())
+                {
+                    string name = method.IsSpecialName ? method.Name.Substring(4) + ": " : method.Name + "(): ";
+                    Console.WriteLine(name + method.Invoke(environment, null));
+                }
+                return 0;
             }
             catch (ArgumentException e)
             {
                 Console.WriteLine(e.Message);
                 return 1;
             }
-            foreach (PropertyInfo property in typeof(IBattlestarEnvironment).GetProperties())
-            {
-                Console.WriteLine(property.Name + ": " + property.GetValue(environment));
-            }
-            foreach (MethodInfo method in typeof(IBattlestarEnvironment).GetMethods())
-            {
-                if (!method.IsSpecialName)
-                {
-                    Console.WriteLine(method.Name + "(): " + method.Invoke(environment, null));
-                }
-            }
-            return 0;
         }
     }
 }

@@ -20,10 +20,7 @@ namespace Google.Play.Games.OmahaInteg
 
         public InstallVariant Variant { get; }
 
-        public override string ToString()
-        {
-            return Value;
-        }
+        public override string ToString() => Value;
 
         private static T Parse<T>(string name, T fallback) where T : struct
         {

@@ -6,28 +6,21 @@ namespace Google.Hpe.Shared.V1
     /// The command line args passed to BattlestarInstaller.
     public class BattlestarInstallerParams
     {
-        /// <summary>
-        /// Parses --install-dir=PATH, --folder-type=NAME and --channel=NAME.
-        /// </summary>
-        /// <exception cref="ArgumentException">An argument is unknown, a name is unknown, or
-        /// --install-dir is missing.</exception>
         public BattlestarInstallerParams(string[] args)
         {
             foreach (string arg in args)
             {
-                int equals = arg.IndexOf('=');
-                string name = equals < 0 ? arg : arg.Substring(0, equals);
-                string value = arg.Substring(equals + 1);
-                switch (name)
+                string[] pair = arg.Split(new[] { '=' }, 2);
+                switch (pair[0])
                 {
                     case "--install-dir":
-                        InstallDir = value;
+                        InstallDir = pair.Length > 1 ? pair[1] : null;
                         break;
                     case "--folder-type":
-                        FolderType = Parse<BattlestarInstallerFolderType>(name, value);
+                        FolderType = Parse<BattlestarInstallerFolderType>(pair);
                         break;
                     case "--channel":
-                        Channel = Parse<ReleaseChannel>(name, value);
+                        Channel = Parse<ReleaseChannel>(pair);
                         break;
                     default:
                         throw new ArgumentException("Unknown argument: " + arg);
@@ -45,13 +38,13 @@ namespace Google.Hpe.Shared.V1
 
         public ReleaseChannel Channel { get; } = ReleaseChannel.Production;
 
-        private static T Parse<T>(string name, string value) where T : struct
+        private static T Parse<T>(string[] pair) where T : struct
         {
-            if (!Enum.GetNames(typeof(T)).Contains(value, StringComparer.OrdinalIgnoreCase))
+            if (pair.Length < 2 || !Enum.GetNames(typeof(T)).Contains(pair[1], StringComparer.OrdinalIgnoreCase))
             {
-                throw new ArgumentException("Unknown " + name + " value: " + value);
+                throw new ArgumentException("Unknown value of " + string.Join("=", pair));
             }
-            return (T)Enum.Parse(typeof(T), value, true);
+            return (T)Enum.Parse(typeof(T), pair[1], true);
         }
     }
 }

@@ -1,6 +1,5 @@
 namespace Google.Play.Games.OmahaInteg
 {
-    /// Where Omaha itself is installed, and its version.
     public class GoogleUpdaterDetails
     {
         public GoogleUpdaterDetails(string path, string version)

@@ -1,6 +1,5 @@
 namespace Google.Play.Games.ReleaseInfo
 {
-    /// The variants an install can take.
     public enum InstallVariant
     {
         Unspecified,

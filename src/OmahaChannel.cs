@@ -1,6 +1,5 @@
 namespace Google.Play.Games.OmahaInteg
 {
-    /// The update channels that Omaha serves.
     public enum OmahaChannel
     {
         Dev,

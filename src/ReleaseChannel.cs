@@ -1,6 +1,5 @@
 namespace Google.Play.Games.Metrics
 {
-    /// The release channels that usage reporting tells apart.
     public enum ReleaseChannel
     {
         Dev,

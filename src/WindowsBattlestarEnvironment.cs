@@ -10,12 +10,9 @@ using System.IO;
 using System.Reflection;
 namespace Google.Play.Games.Service.BattlestarEnvironment
 {
-    /// The Battlestar environment of a Windows install, read from its folders and from the
-    /// registry values that Omaha keeps.
+    /// The environment of a Windows install, from its folders and Omaha's registry values.
     public class WindowsBattlestarEnvironment : IBattlestarEnvironment
     {
-        private const string OmahaKey = @"Software\Google\Update";
-
         private static readonly Assembly Library = typeof(WindowsBattlestarEnvironment).Assembly;
 
         private static Icon appIcon;
@@ -25,20 +22,23 @@ namespace Google.Play.Games.Service.BattlestarEnvironment
             BattlestarInstallerParams = battlestarInstallerParams;
         }
 
-        public string ImagesRootDir => Path.Combine(BattlestarInstallerParams.InstallDir, "images");
-        public string VendorRootDir => Path.Combine(BattlestarInstallerParams.InstallDir, "vendor");
+        public string ImagesRootDir => InInstallDir("images");
+        public string VendorRootDir => InInstallDir("vendor");
         public string EmulatorRootFileSystem => Path.Combine(ImagesRootDir, "rootfs.img");
         public string EmulatorBios => Path.Combine(ImagesRootDir, "bios.rom");
-        public string BootstrapperExePath => (string)ReadClientState("launcher_path");
-        public string ServiceExeDir => Path.Combine(BattlestarInstallerParams.InstallDir, "service");
-        public string EmulatorRuntimeDir => Path.Combine(BattlestarInstallerParams.InstallDir, "emulator");
-        public string DriverDir => Path.Combine(BattlestarInstallerParams.InstallDir, "drivers");
+        public string BootstrapperExePath => (string)ClientState("launcher_path");
+        public string ServiceExeDir => InInstallDir("service");
+        public string EmulatorRuntimeDir => InInstallDir("emulator");
+        public string DriverDir => InInstallDir("drivers");
 
         public string LocalAppDataDir => Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ApplicationName);
 
-        public string InstallFolderDriveLetter => DriveLetter(BattlestarInstallerParams.InstallDir);
-        public string UserAppDataFolderDriveLetter => DriveLetter(LocalAppDataDir);
+        public string InstallFolderDriveLetter =>
+            Path.GetPathRoot(BattlestarInstallerParams.InstallDir).TrimEnd(Path.DirectorySeparatorChar);
+
+        public string UserAppDataFolderDriveLetter => Path.GetPathRoot(LocalAppDataDir).TrimEnd(Path.DirectorySeparatorChar);
+
         public string DefaultLogDir => Path.Combine(LocalAppDataDir, "Logs");
         public bool IsInstalledInSxsuMode => InstallFolderType == BattlestarInstallerFolderType.User;
 
@@ -50,17 +50,13 @@ namespace Google.Play.Games.Service.BattlestarEnvironment
         public string ApplicationNameWithSuffix => ApplicationName + ".exe";
         public string ExitingText => "Exiting " + ProductName + "...";
 
-        public Icon AppIcon => IsInstalled
-            ? appIcon ?? (appIcon = Icon.ExtractAssociatedIcon(BootstrapperExePath))
-            : null;
+        public Icon AppIcon => IsInstalled ? appIcon ?? (appIcon = Icon.ExtractAssociatedIcon(BootstrapperExePath)) : null;
 
-        public string Version =>
-            Library.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;
+        public string Version => Library.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;
 
         public string VersionCode => Library.GetName().Version.Build.ToString();
 
-        public string VersionType =>
-            Library.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
+        public string VersionType => Library.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
 
         public Version WindowsVersion => Environment.OSVersion.Version;
         public string OmahaAppId => "{95EE0C3C-FC43-4CDD-8D24-FCBD29FEC40D}";
@@ -77,8 +73,8 @@ namespace Google.Play.Games.Service.BattlestarEnvironment
         public bool IsInternalSettingsOn => IsDev || ReleaseChannel == ReleaseChannel.Staging;
         public bool EnableDelayedCompatibilityCheck => ReleaseChannel == ReleaseChannel.Staging;
         public string ContentDir => Path.Combine(ServiceExeDir, "Content");
-        public int? RecorderLogSource => (int?)ReadClientState("recorder_log_source");
-        public string RecorderBattlestarWindowsId => (string)ReadClientState("recorder_windows_id");
+        public int? RecorderLogSource => (int?)ClientState("recorder_log_source");
+        public string RecorderBattlestarWindowsId => (string)ClientState("recorder_windows_id");
         public string RecorderDelegateLibDllDir => Path.Combine(ServiceExeDir, "DelegateLib.dll");
         public string CrashpadHandlerExePath => Path.Combine(ServiceExeDir, "crashpad_handler.exe");
         public string CPerfettoDllPath => Path.Combine(ServiceExeDir, "cperfetto.dll");
@@ -88,31 +84,21 @@ namespace Google.Play.Games.Service.BattlestarEnvironment
 
         public bool IsDev => ReleaseChannel == ReleaseChannel.Dev;
 
-        public ApValue GetCurrentApValue() => new ApValue((string)ReadClientState("ap"));
+        public ApValue GetCurrentApValue() => new ApValue((string)ClientState("ap"));
         public InstallVariant GetCurrentVariant() => GetCurrentApValue().Variant;
-        public string GetStagedVersion() => (string)ReadClientState("staged_pv");
-        public InstallVariant GetStagedVariant() => new ApValue((string)ReadClientState("staged_ap")).Variant;
-        public InstallVariant GetTargetVariant() => new ApValue((string)ReadClientState("target_ap")).Variant;
-        public string GetTargetPv() => (string)ReadClientState("target_pv");
+        public string GetStagedVersion() => (string)ClientState("staged_pv");
+        public InstallVariant GetStagedVariant() => new ApValue((string)ClientState("staged_ap")).Variant;
+        public InstallVariant GetTargetVariant() => new ApValue((string)ClientState("target_ap")).Variant;
+        public string GetTargetPv() => (string)ClientState("target_pv");
 
-        private static string DriveLetter(string path)
-        {
-            return Path.GetPathRoot(path).TrimEnd(Path.DirectorySeparatorChar);
-        }
+        private string InInstallDir(string name) => Path.Combine(BattlestarInstallerParams.InstallDir, name);
 
-        private object ReadClientState(string name)
-        {
-            return ReadValue(@"\ClientState\" + OmahaAppId, name);
-        }
+        private object ClientState(string name) => ReadValue(@"\ClientState\" + OmahaAppId, name);
 
-        /// <summary>
-        /// Reads a value under Omaha's key, from the user's hive in side-by-side-user mode and
-        /// from the machine's otherwise; null where the key or value is missing.
-        /// </summary>
         private object ReadValue(string subKey, string name)
         {
             RegistryKey hive = IsInstalledInSxsuMode ? Registry.CurrentUser : Registry.LocalMachine;
-            using (RegistryKey key = hive.OpenSubKey(OmahaKey + subKey))
+            using (RegistryKey key = hive.OpenSubKey(@"Software\Google\Update" + subKey))
             {
                 return key?.GetValue(name);
             }
