@@ -20,6 +20,10 @@ namespace Google.Play.Games.Tests
             update.DeleteSubKeyTree(@"Clients\" + env.OmahaAppId, false);
             update.DeleteValue("version", false);
             update.Dispose();
+            if (Directory.Exists(Dir))
+            {
+                Directory.Delete(Dir, true);
+            }
         }
 
         private static WindowsBattlestarEnvironment Make(params string[] args) =>
